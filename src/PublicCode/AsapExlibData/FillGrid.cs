@@ -67,7 +67,7 @@ namespace AsapExlibData
             else
             {
                 sSQL = this.getSql(this.sSQL);
-                this.RsFillGrid = Globe.AdoCn.ExecSqlForDataSet(sSQL, 300, ref sErrMsg);
+                this.RsFillGrid = AsapPublic.Globe.AdoCn.ExecSqlForDataSet(sSQL, 300, ref sErrMsg);
                 if (sErrMsg != null)
                 {
                     MessageBox.Show(sErrMsg, "网格填充数据");
@@ -370,7 +370,7 @@ namespace AsapExlibData
                                     field += "," + arrs[0];
                                 //一次读取帮助数据，循环对应每个列填充
                                 sql = "select " + field + " from " + Col.FKTable + " where " + condition.ToString();
-                                Rs = Globe.AdoCn.ExecSqlForDataSet(sql, out sErrMsg);
+                                Rs = AsapPublic.Globe.AdoCn.ExecSqlForDataSet(sql, out sErrMsg);
                                 if (sErrMsg != null)
                                 {
                                     MessageBox.Show(sErrMsg, "网格填充帮助");
@@ -430,7 +430,7 @@ namespace AsapExlibData
                                                         colName2 = xmlnode2.InnerText;
                                                         //为连接查询视图提供返回字段表名称，因为不同表之间可能存在重复字段
                                                         //xmlnode2.InnerText 应该为"InventorySheet.CONTAINERCODE"的形式
-                                                        tbName = Globe.GetFirstStr(ref colName2, ".", true); //去掉colName2中的"InventorySheet"                                     
+                                                        tbName = AsapPublic.Globe.GetFirstStr(ref colName2, ".", true); //去掉colName2中的"InventorySheet"                                     
                                                         tbColName = colName2; //字段名
                                                         if (rd[sRefField] != DBNull.Value)
                                                         {
@@ -478,7 +478,7 @@ namespace AsapExlibData
 					{
 						continue;
 					}
-					Rs = Globe.AdoCn.ExecSqlForDataSet(sql, out sErrMsg);
+					Rs = AsapPublic.Globe.AdoCn.ExecSqlForDataSet(sql, out sErrMsg);
 					if (sErrMsg != null)
 					{
 						MessageBox.Show(sErrMsg, "网格填充帮助");
@@ -510,7 +510,7 @@ namespace AsapExlibData
 								colName2 = xmlnode2.InnerText;
 								//为连接查询视图提供返回字段表名称，因为不同表之间可能存在重复字段
 								//xmlnode2.InnerText 应该为"InventorySheet.CONTAINERCODE"的形式
-								tbName = Globe.GetFirstStr(ref colName2, ".", true); //去掉colName2中的"InventorySheet"                                     
+								tbName = AsapPublic.Globe.GetFirstStr(ref colName2, ".", true); //去掉colName2中的"InventorySheet"                                     
 								tbColName = colName2; //字段名
 								if (rd[sql] != DBNull.Value && grid.Cols.Contains(tbName + "." + tbColName)) 
 								{
@@ -553,9 +553,9 @@ namespace AsapExlibData
 				return "";
 			}
 			string t=HelpCol.JoinField;
-			Globe.GetFirstStr(ref t,"=",true);
+			AsapPublic.Globe.GetFirstStr(ref t,"=",true);
 			aaa=t;
-			string JoinTable=Globe.GetFirstStr(ref t,".",true);
+			string JoinTable=AsapPublic.Globe.GetFirstStr(ref t,".",true);
 
             string JoinFilterValue = Convert.ToString(grid[Row, JoinTable + "." + t]);
             if (JoinFilterValue == "")

@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+using AsapControl.ControlInterface;
+
+namespace AsapControl.Control
+{
+    /// <summary>
+    /// 复选框栏位
+    /// </summary>
+    public class AmbitsCheckBox : CheckBox, IBase
+    {
+        public string PkeyValue { get; set; }
+        public string DefaultValue { get; set; }
+        public string DataType { get; set; }
+        public bool SysReadonly { get; set; }
+        public bool SysEnabled { get; set; } = true;
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace AsapControl.Control
+{
+    /// <summary>
+    /// 树
+    /// </summary>
+    public class AmbitsTree : TreeView
+    {
+    }
+}
