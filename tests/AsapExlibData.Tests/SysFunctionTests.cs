@@ -52,8 +52,7 @@ namespace AsapExlibData.Tests
         public void DefaultValueIsPlainTextOrASystemFunction()
         {
             OrderForm form = new OrderForm();
-            AmbitsTextBox code = form.Head<AmbitsTextBox>("Code", "System.String");
-            AmbitsTextBox customer = form.Head<AmbitsTextBox>("CustomerName", "System.String");
+            AmbitsTextBox code = form.Code, customer = form.CustomerName;
             code.DefaultValue = "NEW";
             customer.DefaultValue = "@Sys_UserName";
             code.PkeyValue = "K1";
@@ -68,9 +67,9 @@ namespace AsapExlibData.Tests
         public void ReplaceParaWritesEachParameterByItsDataType()
         {
             OrderForm form = new OrderForm();
-            form.Head<AmbitsTextBox>("Code", "System.String").Text = "O'1";
-            form.Head<AmbitsTextBox>("Amount", "System.Decimal").Text = "12.50";
-            form.Head<AmbitsCheckBox>("IsPaid", "System.Boolean").Checked = true;
+            form.Code.Text = "O'1";
+            form.Amount.Text = "12.50";
+            form.IsPaid.Checked = true;
             string strSql = form.Data.ReplacePara("select * from OrderHead where Code like {OrderHead.Code} and Amount={OrderHead.Amount}"
                 + " and IsPaid={OrderHead.IsPaid} and UserID={@Sys_UserID} and Kind={OrderHead.Missing}");
             Assert.Equal("select * from OrderHead where Code like '%O''1%' and Amount=12.50 and IsPaid=1 and UserID='U01'"

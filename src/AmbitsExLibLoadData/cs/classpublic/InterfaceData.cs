@@ -1479,9 +1479,9 @@ namespace AsapExlibData
                         string[] paramList = Convert.ToString(dsReData.Tables[0].Rows[0]["ParameterList"]).Split(Convert.ToString('|').ToCharArray());//获取函数的属性值
                         try
                         {
-                            if (File.Exists(Application.StartupPath + "\\" + strDLLName))
+                            if (File.Exists(Path.Combine(Application.StartupPath, strDLLName)))
                             {
-                                FileAssembly = Assembly.LoadFile(Application.StartupPath + "\\" + strDLLName);
+                                FileAssembly = Assembly.LoadFile(Path.Combine(Application.StartupPath, strDLLName));
                                 Type FileType = FileAssembly.GetType(strClassName);
                                 object obj = Activator.CreateInstance(FileType);
                                 //copy parame to arr
@@ -1624,11 +1624,11 @@ namespace AsapExlibData
                                     string ParaFiledName = AFiledName;
                                     if (GridRow == -1)
                                     {
-                                        GetFieldValue(ParaTableName, ParaFiledName); ;
+                                        CacuValue = CacuValue.Replace(arrCacu[z].Trim(), GetFieldValue(ParaTableName, ParaFiledName));
                                     }
                                     else
                                     {
-                                        GetGridFieldValue(ParaTableName, ParaFiledName, GridRow);
+                                        CacuValue = CacuValue.Replace(arrCacu[z].Trim(), GetGridFieldValue(ParaTableName, ParaFiledName, GridRow));
                                     }
                                 }
                         }
@@ -2329,7 +2329,7 @@ namespace AsapExlibData
                     }
                     string strPkCondition = PkeyCondition;
                     strPkCondition = ReplacePara(strPkCondition);
-                    UpdateData(TableName, strNewFieldL, strPkCondition);
+                    UpdateData(TableName, strNewFieldL, PkeyCondition);
                 }
             }
         }
@@ -2457,7 +2457,7 @@ namespace AsapExlibData
             string strPkCondition = PkeyCondition;
             string strMsg = "";
             strPkCondition = ReplacePara(strPkCondition);
-            string strFieldNV = "delete " + TableName + " where " + strPkCondition;
+            string strFieldNV = "delete from " + TableName + " where " + strPkCondition;
             AsapPublic.Globe.AdoCn.ExecSql(strFieldNV, out strMsg);
             if (strMsg != null)
             {
