@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Data;
 using System.Windows.Forms;
 using AsapControl.Control;
 using AsapControl.ControlInterface;
@@ -28,6 +27,7 @@ namespace AsapExlibData.Tests
             Data = new InterfaceData(Objects, Tables);
             Tables["OrderHead"] = new Globe.InterfaceTables();
             Tables["OrderDetail"] = new Globe.InterfaceTables { grid = Grid };
+            Objects["OrderDetail"] = Grid;
             ID = Head<AmbitsTextBox>("ID", "System.String");
             Code = Head<AmbitsTextBox>("Code", "System.String");
             CustomerID = Head<AmbitsTextBox>("CustomerID", "System.String");
@@ -41,15 +41,10 @@ namespace AsapExlibData.Tests
             Pic = Head<AmbitsImage>("Pic", "System.Byte[]");
             Amount.IsFormatdecimal = true;
             Amount.DecLong = 2;
-            DataTable kinds = new DataTable();
-            kinds.Columns.Add("Value");
-            kinds.Columns.Add("Text");
-            kinds.Rows.Add("N", "普通");
-            kinds.Rows.Add("U", "加急");
-            Kind.BindingContext = new BindingContext();
             Kind.DisplayMember = "Text";
             Kind.ValueMember = "Value";
-            Kind.DataSource = kinds;
+            Kind.Items.Add(new { Value = "N", Text = "普通" });
+            Kind.Items.Add(new { Value = "U", Text = "加急" });
             Status.Controls.Add(new RadioButton { Text = "新建" });
             Status.Controls.Add(new RadioButton { Text = "审核" });
 

@@ -98,7 +98,7 @@ namespace AsapExlibData
         /// </summary>
         private void FillHead()
         {
-            if (sSQL == "" || sSQL == null)          
+            if (RsInterface == null)
                 return;      
             String fieldName = "";
             String curFieldValue = "";
