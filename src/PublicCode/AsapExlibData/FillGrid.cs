@@ -418,8 +418,8 @@ namespace AsapExlibData
                                                             continue;
                                                         }
 
-                                                        sRefField = xmlnode1.InnerText.Substring(xmlnode1.InnerText.IndexOf(".") + 1);//取字段无视表名
-                                                        if (!Rs.Tables[0].Columns.Contains(sRefField))
+                                                        string sFillField = xmlnode1.InnerText.Substring(xmlnode1.InnerText.IndexOf(".") + 1);//取字段无视表名
+                                                        if (!Rs.Tables[0].Columns.Contains(sFillField))
                                                         {
                                                             continue;
                                                         }
@@ -432,7 +432,7 @@ namespace AsapExlibData
                                                         //xmlnode2.InnerText 应该为"InventorySheet.CONTAINERCODE"的形式
                                                         tbName = AsapPublic.Globe.GetFirstStr(ref colName2, ".", true); //去掉colName2中的"InventorySheet"                                     
                                                         tbColName = colName2; //字段名
-                                                        if (rd[sRefField] != DBNull.Value)
+                                                        if (rd[sFillField] != DBNull.Value)
                                                         {
                                                             if (this.grid.Cols.Contains(tbName + "." + tbColName))
                                                             {
@@ -440,7 +440,7 @@ namespace AsapExlibData
                                                                 InterfaceData.setColValueFormat(row.Index,
                                                                                                 tbName + "." + tbColName,
                                                                                                 Convert.ToString(
-                                                                                                    rd[sRefField]),
+                                                                                                    rd[sFillField]),
                                                                                                 this.grid);
                                                             }
                                                         }

@@ -781,6 +781,7 @@ namespace AsapExlibData
         {
             string strValue = "";
             string TableName = AsapPublic.Globe.GetFirstStr(ref TableFieldName, ".", true);
+            TableFieldName = TableName + "." + TableFieldName;
             Object Gridobj = InterfaceTable[TableName];
             if (Gridobj != null)
             {
