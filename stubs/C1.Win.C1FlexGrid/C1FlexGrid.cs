@@ -167,8 +167,9 @@ namespace C1.Win.C1FlexGrid
                 //新增行总是空行
                 if (grid.AllowAddNew && list.Count > Fixed)
                     list[list.Count - 1].Data.Clear();
-                if (grid.Row >= list.Count)
-                    grid.Row = list.Count > Fixed ? list.Count - 1 : -1;
+                //有数据行时光标至少在第一个数据行，没有时为-1
+                if (grid.Row >= list.Count || (grid.Row < Fixed && list.Count > Fixed))
+                    grid.Row = list.Count > Fixed ? Math.Min(Math.Max(grid.Row, Fixed), list.Count - 1) : -1;
                 if (grid.RowSel >= list.Count)
                     grid.RowSel = grid.Row;
                 grid.Invalidate();

@@ -25,6 +25,7 @@ namespace AsapExlibData.Tests
         public void GridCellsAreWrittenAndReadOnTheCurrentOrAGivenRow()
         {
             form.GridRows(new object[] { 1, "P1", "1", "1" }, new object[] { 2, "P2", "4", "1" });
+            form.Grid.Row = -1;
             Assert.Equal("", form.Data.GetGridFieldValue("OrderDetail", "Qty"));
             Assert.Null(form.Data.GetGridColAttribite("OrderDetail", "Qty"));
             form.Grid.Row = first;

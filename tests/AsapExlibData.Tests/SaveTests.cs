@@ -72,7 +72,6 @@ namespace AsapExlibData.Tests
         {
             TestDb.Exec("insert into OrderDetail (ID, Qty) values (1, 0), (2, 0), (3, 0)");
             form.GridRows(new object[] { 1, "P1", "2", "1" }, new object[] { 2, "P2", "5", "1" });
-            form.Grid.Row = form.Grid.Rows.Fixed;
             form.Data.UpdateData("OrderDetail", "ID={OrderDetail.ID}");
             DataTable rows = TestDb.Query("select Qty from OrderDetail order by ID");
             Assert.Equal(new object[] { 2m, 5m, 0m }, new[] { rows.Rows[0][0], rows.Rows[1][0], rows.Rows[2][0] });
