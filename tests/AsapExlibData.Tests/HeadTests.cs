@@ -120,6 +120,7 @@ namespace AsapExlibData.Tests
         public void WholeFormIsMadeReadOnlyAndEditableAgainButSysReadonly()
         {
             form.Memo.SysReadonly = true;
+            form.Objects["btnPrint"] = new ToolStripButton();
             form.Data.SetCtrlReadfalse();
             Assert.True(form.Code.ReadOnly);
             Assert.False(form.Kind.Enabled);

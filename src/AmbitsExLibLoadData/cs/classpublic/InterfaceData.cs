@@ -1990,9 +1990,9 @@ namespace AsapExlibData
         {
             object ctrlObj = null;      //当前的界面对象
             PropertyInfo propobjR = null;	//当前的属性对象
-            AsapControl.ControlInterface.IBase propobject = null;
             foreach (DictionaryEntry dictObj in InterfaceObjects)
             {
+                AsapControl.ControlInterface.IBase propobject = null;
                 string strName = Convert.ToString(dictObj.Key);
                 ctrlObj = dictObj.Value;
                 if (!(ctrlObj is System.Windows.Forms.ToolBarButton)
