@@ -47,6 +47,8 @@ namespace AsapExlibData.Tests
             InterfaceData.setColValueFormat(first, "OrderDetail.ProductName", "", form.Grid);
             Assert.Null(Cell(0, "Qty"));
             Assert.Equal("", Cell(0, "ProductName"));
+            form.Tables.Remove("OrderDetail");
+            Assert.Equal("4", form.Data.GetGridFieldValue("OrderDetail", "Qty", first + 1));
         }
 
         [Fact]
@@ -79,6 +81,9 @@ namespace AsapExlibData.Tests
             Assert.Equal(first + 2, form.Grid.Rows.Count);
             Assert.Equal(2, Cell(0, "ID"));
             Assert.Equal("5.00", Cell(1, "Qty"));
+            form.Grid.AllowAddNew = true;
+            new FillGrid("OrderDetail", ds, 0, form.Grid);
+            Assert.True(form.Grid.AllowAddNew);
         }
 
         [Fact]

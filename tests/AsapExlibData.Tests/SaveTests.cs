@@ -25,6 +25,7 @@ namespace AsapExlibData.Tests
         [Fact]
         public void InsertDataSavesTheHeadControls()
         {
+            form.Objects.Remove("OrderHead.Memo");
             form.Data.InsertData("OrderHead");
             DataRow row = TestDb.Query("select * from OrderHead").Rows[0];
             Assert.Equal("SO'001", row["Code"]);
@@ -61,9 +62,11 @@ namespace AsapExlibData.Tests
         [Fact]
         public void UpdateDataSavesTheHeadByAFormCondition()
         {
-            TestDb.Exec("insert into OrderHead (ID, Code) values ('H1', 'old'), ('H2', 'other')");
+            TestDb.Exec("insert into OrderHead (ID, Code, Memo) values ('H1', 'old', 'kept'), ('H2', 'other', null)");
+            form.Objects.Remove("OrderHead.Memo");
             form.Data.UpdateData("OrderHead", "ID={OrderHead.ID}");
             Assert.Equal("SO'001", TestDb.Query("select Code from OrderHead where ID='H1'").Rows[0][0]);
+            Assert.Equal("kept", TestDb.Query("select Memo from OrderHead where ID='H1'").Rows[0][0]);
             Assert.Equal("other", TestDb.Query("select Code from OrderHead where ID='H2'").Rows[0][0]);
         }
 
@@ -114,10 +117,14 @@ namespace AsapExlibData.Tests
             TestDb.Exec("insert into OrderDetail (ID, OrderID, Qty, Price) values (1, 'H1', 2, 3), (2, 'H1', 4, 5), (3, 'H9', 1, 1)");
             TestDb.Exec("insert into System_CacuExpression (CacuName, CacuContent, DecimalDigits) values"
                 + " ('OrderTotal', 'select sum(Qty*Price) from OrderDetail where OrderID={OrderHead.ID}', 2),"
-                + " ('HeadCacu', '(OrderHead.Amount+0.5)*2', 1), ('LineCacu', 'OrderDetail.Qty*OrderDetail.Price/3', 2)");
+                + " ('HeadCacu', '(OrderHead.Amount+0.5)*2', 1), ('LineCacu', 'OrderDetail.Qty*OrderDetail.Price/3', 2),"
+                + " ('NoLines', 'select sum(Qty) from OrderDetail where OrderID={OrderHead.Code}', 2), ('TaxCacu', 'OrderHead.Amount+OrderHead.AmountTax', 2)");
+            form.Head<AsapControl.Control.AmbitsTextBox>("AmountTax", "System.Decimal").Text = "1";
             Assert.Equal("'2'", form.Data.CacuExpressString("<Sql>select count(*) from OrderDetail where OrderID={OrderHead.ID}</Sql>", -1));
             Assert.Equal("'26.00'", form.Data.CacuExpressString("<DefineSql>OrderTotal</DefineSql>", -1));
             Assert.Equal("'26.0'", form.Data.CacuExpressString("<Cacu>HeadCacu</Cacu>", -1));
+            Assert.Equal("'0.00'", form.Data.CacuExpressString("<DefineSql>NoLines</DefineSql>", -1));
+            Assert.Equal("'13.50'", form.Data.CacuExpressString("<Cacu>TaxCacu</Cacu>", -1));
             form.GridRows(new object[] { 1, "P1", "2", "3.5" });
             Assert.Equal("'2.33'", form.Data.CacuExpressString("<Cacu>LineCacu</Cacu>", form.Grid.Rows.Fixed));
         }

@@ -75,6 +75,8 @@ namespace AsapExlibData.Tests
             Assert.Equal("select * from OrderHead where Code like '%O''1%' and Amount=12.50 and IsPaid=1 and UserID='U01'"
                 + " and Kind={OrderHead.Missing}", strSql);
             Assert.Equal("Code = 'O''1'", form.Data.ReplacePara("Code = {OrderHead.Code}"));
+            form.GridRows(new object[] { 1, "P'1", "1", "1" });
+            Assert.Equal("ProductID = 'P''1'", form.Data.ReplacePara("ProductID = {OrderDetail.ProductID}"));
         }
 
         [Fact]

@@ -176,10 +176,12 @@ namespace AsapExlibData
 
             if (this.InterfaceTypeNum == 0)
             {
+                this.grid.AllowAddNew = AllowAddNew;
                 return;
             }
             if (this.RsFillGrid.Tables.Count == 0)
             {
+                this.grid.AllowAddNew = AllowAddNew;
                 return;
             }
             //SIMPLEDOC-1926

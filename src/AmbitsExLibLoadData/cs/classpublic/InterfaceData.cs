@@ -11,6 +11,7 @@ using System.Xml;
 using System.Reflection;
 using AsapPublic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace AsapExlibData
 {
@@ -767,11 +768,11 @@ namespace AsapExlibData
             else
             {
                 AsapControl.Control.AmbitsFlexGrid Grid = getAmbitsFlexGrid(TableName);
-                if (Grid != null && Grid.Cols.Contains(TableName + "." + FieldName) && Grid.Row >= Grid.Rows.Fixed)
+                if (Grid != null && Grid.Cols.Contains(TableName + "." + FieldName) && Grid.Rows.Count > iRow)
                 {
-                    if (Grid[Grid.Row, TableName + "." + FieldName] != null)
+                    if (Grid[iRow, TableName + "." + FieldName] != null)
                     {
-                        strValue = Grid[Grid.Row, TableName + "." + FieldName].ToString();
+                        strValue = Grid[iRow, TableName + "." + FieldName].ToString();
                     }
                 }
             }
@@ -1229,6 +1230,10 @@ namespace AsapExlibData
                         if (GridRow == -1)
                         {
                             strFieldValue = GetFieldValue(strTableName, strField);
+                            if (!(GetControl(strTableName, strField) is Control))
+                            {
+                                strFieldValue = strFieldValue.Replace("'", "''");
+                            }
                         }
                         else
                         {
@@ -1444,6 +1449,10 @@ namespace AsapExlibData
                         CacuValue = CacuValue.Replace("\r\n", " ").Trim();
                         CacuValue = ReplacePara(CacuValue, GridRow);
                         strFValue = ExecCalcExpressSql(CacuValue);
+                        if (strFValue == "")
+                        {
+                            strFValue = "0";
+                        }
                         NumberFormatInfo format = new NumberFormatInfo();
                         format.NumberDecimalDigits = intDecimalDigits;
                         CacuExpress = CacuExpress.Replace("<DefineSql>" + strwsSQL + "</DefineSql>", "'" + Convert.ToDecimal(strFValue).ToString("F", format) + "'");
@@ -1625,11 +1634,11 @@ namespace AsapExlibData
                                     string ParaFiledName = AFiledName;
                                     if (GridRow == -1)
                                     {
-                                        CacuValue = CacuValue.Replace(arrCacu[z].Trim(), GetFieldValue(ParaTableName, ParaFiledName));
+                                        CacuValue = Regex.Replace(CacuValue, @"\b" + Regex.Escape(arrCacu[z].Trim()) + @"\b", GetFieldValue(ParaTableName, ParaFiledName));
                                     }
                                     else
                                     {
-                                        CacuValue = CacuValue.Replace(arrCacu[z].Trim(), GetGridFieldValue(ParaTableName, ParaFiledName, GridRow));
+                                        CacuValue = Regex.Replace(CacuValue, @"\b" + Regex.Escape(arrCacu[z].Trim()) + @"\b", GetGridFieldValue(ParaTableName, ParaFiledName, GridRow));
                                     }
                                 }
                         }
@@ -2049,6 +2058,10 @@ namespace AsapExlibData
             {
                 ctrlObj = GetControl(TableName, FieldName);
             }
+            if (ctrlObj == null)
+            {
+                return null;
+            }
             if (ctrlObj is AsapControl.ControlInterface.IBase)
             {
                 propobject = ctrlObj as AsapControl.ControlInterface.IBase;
@@ -2193,6 +2206,10 @@ namespace AsapExlibData
                 {
                     strFieldName = AsapPublic.Globe.GetFirstStr(ref strFieldList, ",", true);
                     strValue = GetFormatValue(TableName, strFieldName, null, -1);
+                    if (strValue == null)
+                    {
+                        continue;
+                    }
                     //拼SQL
                     if (strFieldNL == "")
                     {
@@ -2257,6 +2274,10 @@ namespace AsapExlibData
                 {
                     strFieldName = AsapPublic.Globe.GetFirstStr(ref strFieldList, ",", true);
                     strValue = GetFormatValue(TableName, strFieldName, Grid, GridRow);
+                    if (strValue == null)
+                    {
+                        continue;
+                    }
                     //拼SQL
                     if (strFieldNL == "")
                     {
@@ -2355,6 +2376,10 @@ namespace AsapExlibData
                 {
                     strFieldName = AsapPublic.Globe.GetFirstStr(ref strFieldList, ",", true);
                     strValue = GetFormatValue(TableName, strFieldName, null, -1);
+                    if (strValue == null)
+                    {
+                        continue;
+                    }
                     //拼SQL
                     if (strFieldNV == "")
                     {
@@ -2414,6 +2439,10 @@ namespace AsapExlibData
                 {
                     strFieldName = AsapPublic.Globe.GetFirstStr(ref strFieldList, ",", true);
                     strValue = GetFormatValue(TableName, strFieldName, Grid, GridRow);
+                    if (strValue == null)
+                    {
+                        continue;
+                    }
                     //拼SQL
                     if (strFieldNV == "")
                     {
