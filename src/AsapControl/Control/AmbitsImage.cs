@@ -19,12 +19,18 @@ namespace AsapControl.Control
         /// </summary>
         public void OpenPicture(byte[] ImageByte)
         {
+            ClearPicture();
             Image = System.Drawing.Image.FromStream(new System.IO.MemoryStream(ImageByte));
         }
 
         public void ClearPicture()
         {
+            System.Drawing.Image imgOld = Image;
             Image = null;
+            if (imgOld != null)
+            {
+                imgOld.Dispose();
+            }
         }
     }
 }

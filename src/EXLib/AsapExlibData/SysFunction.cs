@@ -76,7 +76,7 @@ namespace AsapExlibData
                 {
                     hostName = System.Net.Dns.GetHostName();//机器名   
                     System.Net.IPAddress[] addresslist = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList;//主机地址     
-                    IP = addresslist[0].ToString();
+                    IP = (Array.Find(addresslist, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? addresslist[0]).ToString();
                     return IP;
                 }
                 catch (Exception)

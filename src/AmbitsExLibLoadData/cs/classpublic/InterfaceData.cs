@@ -1518,7 +1518,7 @@ namespace AsapExlibData
                                                 string FieldNameP = arrpvalue[1];
                                                 if (GridRow == -1)
                                                 {
-                                                    Pvalue = GetHeadFieldValue(TableNameP, FieldNameP);
+                                                    Pvalue = GetHeadFieldValue(TableNameP + "." + FieldNameP, false);
                                                 }
                                                 else
                                                 {
@@ -2251,7 +2251,7 @@ namespace AsapExlibData
                 }
                 for (int i = tableobj.grid.Rows.Fixed; i < intRow; i++)
                 {
-                    InsertGridData(TableName, FieldList, tableobj.grid, i);
+                    intRowCount += InsertGridData(TableName, FieldList, tableobj.grid, i);
                 }
             }
             return intRowCount;
