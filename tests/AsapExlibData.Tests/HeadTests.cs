@@ -229,6 +229,8 @@ namespace AsapExlibData.Tests
             Assert.Equal("", form.Code.Text);
             fill.ReadHelpFill(false);
             Assert.Equal("C1", form.Code.Text);
+            form.CustomerID.Text = "C'3";
+            Assert.Equal("select * from Customer where Customer.ID='C''3'", fill.GetHelpFillSQLString(form.CustomerID));
             form.CustomerID.Text = "";
             Assert.Equal("", fill.GetHelpFillSQLString(form.CustomerID));
         }

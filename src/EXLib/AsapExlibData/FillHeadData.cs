@@ -289,7 +289,7 @@ namespace AsapExlibData
             string tableName = AsapPublic.Globe.GetFirstStr(ref SQLStringNew, ".", true);
             string fieldName = SQLStringNew;
             LeftValue = HelpCtrl.JoinField;
-            headFieldValue = GetData.GetHeadFieldValue(tableName, fieldName);
+            headFieldValue = GetData.GetHeadFieldValue(tableName + "." + fieldName, false);
             if (headFieldValue == "")
                 return "";
             headFieldValue = "'" + (headFieldValue ?? "").Replace("'", "''") + "'";
