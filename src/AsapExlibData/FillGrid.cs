@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Xml;
 using System.Text;
-using AsapPublic;
 using C1.Win.C1FlexGrid;
 using AsapControl.Control;
 
@@ -21,12 +20,11 @@ namespace AsapExlibData
 		private string TableName;	
 		private int InterfaceTypeNum;
 		private System.Data.DataSet RsFillGrid;
-        #region 构造函数区 >趵
+        #region 构造函数区
 
         public FillGrid(string TableNameString, string SQLString, AmbitsFlexGrid FlexGrid)
             : this(TableNameString, SQLString, 1, FlexGrid, true)
         {
-            ;
         }
         /// <summary>
         /// 构造函数
@@ -159,8 +157,8 @@ namespace AsapExlibData
             }
             return sSql+str;
         }
-        #endregion >趵
-        #region 网格数据填充 >趵
+        #endregion
+        #region 网格数据填充
 
         private void FillGridData(bool IsClearData)
         {
@@ -393,18 +391,18 @@ namespace AsapExlibData
                                 {
                                     if (row.Index >= this.grid.Rows.Fixed)
                                     {
-                                        DataRow[] ds = null;
+                                        DataRow[] foundRows = null;
                                         if (refFieldType == "Guid" || refFieldType == "String")
-                                            ds = Rs.Tables[0].Select(sRefField + "='" + Convert.ToString(row[sFormField_HelpField]).Replace("'", "''") + "'");
+                                            foundRows = Rs.Tables[0].Select(sRefField + "='" + Convert.ToString(row[sFormField_HelpField]).Replace("'", "''") + "'");
                                         else
                                         {
                                             if (Convert.ToString(row[sFormField_HelpField]) == "")
                                                 continue;
-                                            ds = Rs.Tables[0].Select(sRefField + "=" + row[sFormField_HelpField]);
+                                            foundRows = Rs.Tables[0].Select(sRefField + "=" + row[sFormField_HelpField]);
                                         }
-                                        if (ds.Length > 0)
+                                        if (foundRows.Length > 0)
                                         {
-                                            rd = ds[0];
+                                            rd = foundRows[0];
                                             {
                                                 foreach (XmlNode xmlnode in xmlnodelist1)
                                                 {
@@ -467,14 +465,14 @@ namespace AsapExlibData
             DataSet Rs;
             DataRow rd;
 
-			string sql, field = "";
+			string sql, sHelpFill = "";
 			string sErrMsg;
 			foreach (GridColumn Col in this.grid.SetFlexGridCol)
 			{
-				field = Col.HelpFill;
-				if ((field != "") && (field != null) && (field != "<HelpFill></HelpFill>"))
+				sHelpFill = Col.HelpFill;
+				if ((sHelpFill != "") && (sHelpFill != null) && (sHelpFill != "<HelpFill></HelpFill>"))
 				{
-					xmldoc.LoadXml(field);
+					xmldoc.LoadXml(sHelpFill);
 					sql = GetHelpFillSQLString(Col, this.grid, i_row);
 					if (sql == "")
 					{
@@ -503,8 +501,8 @@ namespace AsapExlibData
                             {
                                 continue;
                             }
-                            sql = xmlnode1.InnerText.Substring(xmlnode1.InnerText.IndexOf(".") + 1);//取字段无视表名
-							if (Rs.Tables[0].Columns.Contains(sql))
+                            string sFillField = xmlnode1.InnerText.Substring(xmlnode1.InnerText.IndexOf(".") + 1);//取字段无视表名
+							if (Rs.Tables[0].Columns.Contains(sFillField))
 							{
 								string tbName = "";
 								string tbColName = "";
@@ -514,10 +512,10 @@ namespace AsapExlibData
 								//xmlnode2.InnerText 应该为"InventorySheet.CONTAINERCODE"的形式
 								tbName = AsapPublic.Globe.GetFirstStr(ref colName2, ".", true); //去掉colName2中的"InventorySheet"                                     
 								tbColName = colName2; //字段名
-								if (rd[sql] != DBNull.Value && grid.Cols.Contains(tbName + "." + tbColName)) 
+								if (rd[sFillField] != DBNull.Value && grid.Cols.Contains(tbName + "." + tbColName)) 
 								{
                                     //处理BUG：BigClass中有InterfaceGrid中不存在的属性，会报出异常
-									InterfaceData.setColValueFormat(i_row, tbName + "." + tbColName, Convert.ToString(rd[sql]), this.grid);
+									InterfaceData.setColValueFormat(i_row, tbName + "." + tbColName, Convert.ToString(rd[sFillField]), this.grid);
 								}
 							}
 						}
@@ -549,35 +547,33 @@ namespace AsapExlibData
 				return "";
 			}
 			string sql = "";
-			string aaa = "";
+			string JoinField = "";
 			if((HelpCol.JoinField == "")||(HelpCol.JoinField == null))
 			{
 				return "";
 			}
-			string t=HelpCol.JoinField;
-			AsapPublic.Globe.GetFirstStr(ref t,"=",true);
-			aaa=t;
-			string JoinTable=AsapPublic.Globe.GetFirstStr(ref t,".",true);
+			string FormField=HelpCol.JoinField;
+			AsapPublic.Globe.GetFirstStr(ref FormField,"=",true);
+			JoinField=FormField;
+			string JoinTable=AsapPublic.Globe.GetFirstStr(ref FormField,".",true);
 
-            string JoinFilterValue = Convert.ToString(grid[Row, JoinTable + "." + t]);
+            string JoinFilterValue = Convert.ToString(grid[Row, JoinTable + "." + FormField]);
             if (JoinFilterValue == "")
             {
                 return "";
             }
             //检查值是否有效，有特殊字符进行转换
             JoinFilterValue = "'" + JoinFilterValue.Replace("'", "''") + "'";
-            string[] str;
-            string tmp = HelpCol.JoinField;
-            str = tmp.Split(new Char[] { '=' });
+            string[] str = HelpCol.JoinField.Split(new Char[] { '=' });
             //修复（相等符号定义单引号数据类型连接表字段问题这里必须且只能相等符号）
             if (str.Length == 2)
-                aaa = str[0] + "=" + JoinFilterValue;
+                JoinField = str[0] + "=" + JoinFilterValue;
             else
-                aaa = HelpCol.JoinField.Replace(aaa, JoinFilterValue);
-			sql = "select * from " + HelpCol.FKTable + " where " + aaa;
+                JoinField = HelpCol.JoinField.Replace(JoinField, JoinFilterValue);
+			sql = "select * from " + HelpCol.FKTable + " where " + JoinField;
 			return sql;
 		}
 
-        #endregion >趵        
+        #endregion        
     }
 }
