@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using System.Windows.Forms;
 using System.Xml;
-using AsapPublic;
 using AsapControl.ControlInterface;
 using AsapControl.Control;
 
@@ -112,16 +111,16 @@ namespace AsapExlibData
                 foreach (DataColumn dCol in RsInterface.Tables[0].Columns)
                 {
                     fieldName = dCol.ColumnName;
-                    if (RsInterface.Tables[0].Rows[0][dCol] != System.DBNull.Value)
+                    if (headRow[dCol] != System.DBNull.Value)
                     {
                         if (dCol.DataType == typeof(byte[]) && GetData.m_IsOpenPic)
                         {
 
-                            PicValue = (byte[])RsInterface.Tables[0].Rows[0][dCol];
+                            PicValue = (byte[])headRow[dCol];
                             GetData.SetHeadFieldValue(m_TableName, fieldName, PicValue);
                             continue;
                         }
-                        curFieldValue = Convert.ToString(RsInterface.Tables[0].Rows[0][dCol]);
+                        curFieldValue = Convert.ToString(headRow[dCol]);
                     }
                     else
                         curFieldValue = "";
@@ -174,7 +173,7 @@ namespace AsapExlibData
         private void FillHelpData(IControlColAndText HelpCtrl, bool bFlag_JoinFill)
         {
             System.Xml.XmlDocument helpXmlDoc = new System.Xml.XmlDocument();
-            string TableName,												//表名
+            string RefFieldName,											//参照栏位
                    SQLString,sErrMsg="";													//SQL语句
             string curRefValue = "";
             helpXmlDoc.LoadXml(HelpCtrl.HelpFill);
@@ -202,50 +201,50 @@ namespace AsapExlibData
                 {
                     if (node1.Attributes["NotJoinFill"] == null || node1.Attributes["NotJoinFill"].InnerText != "True" ||  !bFlag_JoinFill)
                     {
-                        TableName = node1.InnerText;
-                        TableName = TableName.Substring(TableName.IndexOf(".") + 1);
+                        RefFieldName = node1.InnerText;
+                        RefFieldName = RefFieldName.Substring(RefFieldName.IndexOf(".") + 1);
 
                         //rs.Tables[0].Columns.Contains只能判断列名
-                        if (rs.Tables[0].Columns.Contains(TableName))
+                        if (rs.Tables[0].Columns.Contains(RefFieldName))
                         {
-                            string setType = node2.InnerText;
+                            string FormField = node2.InnerText;
 
                             // 当对应栏位值为DBNull时，curRefValue = ""
                             curRefValue = "";
-                            object odb = rs.Tables[0].Rows[0][TableName];
+                            object odb = drH[RefFieldName];
                             if ((!Object.Equals(odb, DBNull.Value)) && (odb != null))
-                                curRefValue = rs.Tables[0].Rows[0][TableName].ToString();
+                                curRefValue = odb.ToString();
 
                             //带出值内容设置			
-                            Control HelpCtrl1 = (Control)GetData.GetControl(setType);
+                            Control FormCtrl = (Control)GetData.GetControl(FormField);
 
-                            if (HelpCtrl1 != null)
+                            if (FormCtrl != null)
                             {
-                                if (HelpCtrl1 is AmbitsComboBox)        //HelpCtrl必须继承AmbitsComboBox
+                                if (FormCtrl is AmbitsComboBox)        //FormCtrl必须继承AmbitsComboBox
                                 {
                                     // 修正ComboBox::FindStringExact搜索忽略大小写
-                                    bool bFindByValue = (HelpCtrl1 as AmbitsComboBox).FindByValue(Convert.ToString(curRefValue));
+                                    bool bFindByValue = (FormCtrl as AmbitsComboBox).FindByValue(curRefValue);
                                     if (!bFindByValue)
                                     {
-                                        bFindByValue = (HelpCtrl1 as AmbitsComboBox).FindByText(Convert.ToString(curRefValue));
+                                        bFindByValue = (FormCtrl as AmbitsComboBox).FindByText(curRefValue);
                                         if (!bFindByValue)
-                                            (HelpCtrl1 as AmbitsComboBox).SelectedIndex = -1;
+                                            (FormCtrl as AmbitsComboBox).SelectedIndex = -1;
                                     }
 
                                 }
-                                else if (HelpCtrl1 is AmbitsCheckBox)
+                                else if (FormCtrl is AmbitsCheckBox)
                                 {
-                                    if (AsapPublic.Globe.IsBoolean(Convert.ToString(curRefValue)))
-                                        ((CheckBox)HelpCtrl1).Checked = Convert.ToBoolean(Convert.ToString(curRefValue));
+                                    if (AsapPublic.Globe.IsBoolean(curRefValue))
+                                        ((CheckBox)FormCtrl).Checked = Convert.ToBoolean(curRefValue);
                                 }
-                                else if (HelpCtrl1 is AmbitsGroupRadio)
+                                else if (FormCtrl is AmbitsGroupRadio)
                                 {
-                                    ((AmbitsGroupRadio)HelpCtrl1).RadioSelectedText = Convert.ToString(curRefValue);
+                                    ((AmbitsGroupRadio)FormCtrl).RadioSelectedText = curRefValue;
                                 }
                                 else
                                 {
-                                    GetData.SetHeadFieldValue(HelpCtrl1, Convert.ToString(curRefValue));
-                                    HelpCtrl1.Tag = Convert.ToString(curRefValue);
+                                    GetData.SetHeadFieldValue(FormCtrl, curRefValue);
+                                    FormCtrl.Tag = curRefValue;
                                 }
                             }
                         }
@@ -281,23 +280,22 @@ namespace AsapExlibData
             }
 
             //连接条件含有比较符号，值应该在后面
-            string LeftValue, headFieldValue;
-            string SQLStringNew = HelpCtrl.JoinField;
-            AsapPublic.Globe.GetFirstStr(ref SQLStringNew, "=", true);
-            JoinField = SQLStringNew;
+            string headFieldValue;
+            string FormField = HelpCtrl.JoinField;
+            AsapPublic.Globe.GetFirstStr(ref FormField, "=", true);
+            JoinField = FormField;
 
-            string tableName = AsapPublic.Globe.GetFirstStr(ref SQLStringNew, ".", true);
-            string fieldName = SQLStringNew;
-            LeftValue = HelpCtrl.JoinField;
+            string tableName = AsapPublic.Globe.GetFirstStr(ref FormField, ".", true);
+            string fieldName = FormField;
             headFieldValue = GetData.GetHeadFieldValue(tableName + "." + fieldName, false);
             if (headFieldValue == "")
                 return "";
             headFieldValue = "'" + (headFieldValue ?? "").Replace("'", "''") + "'";
-            string[] _sArySplit = LeftValue.Split(new char[] { '=' });
+            string[] _sArySplit = HelpCtrl.JoinField.Split(new char[] { '=' });
             if (_sArySplit.Length == 2)
                 JoinField = _sArySplit[0] + "=" + headFieldValue;
             else
-                JoinField = LeftValue.Replace(JoinField, headFieldValue);
+                JoinField = HelpCtrl.JoinField.Replace(JoinField, headFieldValue);
 
             SQLString = "select * from " + HelpCtrl.FKTable + " where " + JoinField;
             return SQLString;
