@@ -1,15 +1,12 @@
 using System;
 using System.IO;
 using System.Data;
-using System.Data.SqlClient;
 using System.Drawing;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
 using System.Reflection;
-using AsapPublic;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
@@ -426,8 +423,7 @@ namespace AsapExlibData
             }
             if (Sender.GetType().FullName == "AsapControl.Control.AmbitsCheckBox")
             {
-                bool i = (Sender as AsapControl.Control.AmbitsCheckBox).Checked;
-                strValue = i.ToString();
+                strValue = (Sender as AsapControl.Control.AmbitsCheckBox).Checked.ToString();
             }
             if (Sender.GetType().FullName == "System.Windows.Forms.CheckBox")
             {
@@ -483,8 +479,8 @@ namespace AsapExlibData
                     {
                         if (text != "")
                         {
-                            decimal vaule = Math.Round(Convert.ToDecimal(text), textbox.DecLong);
-                            (Sender as AsapControl.Control.AmbitsTextBox).Text = Convert.ToString(Express.ExpressCalculate.AddZero(vaule, textbox.DecLong));
+                            decimal value = Math.Round(Convert.ToDecimal(text), textbox.DecLong);
+                            (Sender as AsapControl.Control.AmbitsTextBox).Text = Convert.ToString(Express.ExpressCalculate.AddZero(value, textbox.DecLong));
                         }
                         else
                         {
@@ -642,8 +638,8 @@ namespace AsapExlibData
                 {
                     if (text != null && Convert.ToString(text) != "")
                     {
-                        decimal vaule = Math.Round(Convert.ToDecimal(text), grid.getGridColumn(ColName).DecLong);
-                        grid[i_Row, ColName] = Express.ExpressCalculate.AddZero(vaule, grid.getGridColumn(ColName).DecLong);
+                        decimal value = Math.Round(Convert.ToDecimal(text), grid.getGridColumn(ColName).DecLong);
+                        grid[i_Row, ColName] = Express.ExpressCalculate.AddZero(value, grid.getGridColumn(ColName).DecLong);
                     }
                     else
                         grid[i_Row, ColName] = null;
@@ -1115,19 +1111,19 @@ namespace AsapExlibData
             }
             else if (SysFunctionName == "Sys_UserID" || (!CaseSensitive && SysFunctionName_L == "sys_userid"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_UserID);
+                strValue = SysFunction.Sys_UserID;
             }
             else if (SysFunctionName == "Sys_ServerDate" || (!CaseSensitive && SysFunctionName_L == "sys_serverdate"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_ServerDate);
+                strValue = SysFunction.Sys_ServerDate;
             }
             else if (SysFunctionName == "Sys_ServerDateTime" || (!CaseSensitive && SysFunctionName_L == "sys_serverdatetime"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_ServerDateTime);
+                strValue = SysFunction.Sys_ServerDateTime;
             }
             else if (SysFunctionName == "Sys_ServerTime" || (!CaseSensitive && SysFunctionName_L == "sys_servertime"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_ServerTime);
+                strValue = SysFunction.Sys_ServerTime;
             }
             else if (SysFunctionName == "Sys_AccMonth" || (!CaseSensitive && SysFunctionName_L == "sys_accmonth"))
             {
@@ -1139,39 +1135,39 @@ namespace AsapExlibData
             }
             else if (SysFunctionName == "Sys_CompanyID" || (!CaseSensitive && SysFunctionName_L == "sys_companyid"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_CompanyID);
+                strValue = SysFunction.Sys_CompanyID;
             }
             else if (SysFunctionName == "Sys_CompanyCode" || (!CaseSensitive && SysFunctionName_L == "sys_companycode"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_CompanyCode);
+                strValue = SysFunction.Sys_CompanyCode;
             }
             else if (SysFunctionName == "Sys_CompanyName" || (!CaseSensitive && SysFunctionName_L == "sys_companyname"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_CompanyName);
+                strValue = SysFunction.Sys_CompanyName;
             }
             else if (SysFunctionName == "Sys_DBServer" || (!CaseSensitive && SysFunctionName_L == "sys_dbserver"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_DBServer);
+                strValue = SysFunction.Sys_DBServer;
             }
             else if (SysFunctionName == "Sys_DeptID" || (!CaseSensitive && SysFunctionName_L == "sys_deptid"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_DeptID);
+                strValue = SysFunction.Sys_DeptID;
             }
             else if (SysFunctionName == "Sys_DeptCode" || (!CaseSensitive && SysFunctionName_L == "sys_deptcode"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_DeptCode);
+                strValue = SysFunction.Sys_DeptCode;
             }
             else if (SysFunctionName == "Sys_DeptName" || (!CaseSensitive && SysFunctionName_L == "sys_deptname"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_DeptName);
+                strValue = SysFunction.Sys_DeptName;
             }
             else if (SysFunctionName == "Sys_IpAddress" || (!CaseSensitive && SysFunctionName_L == "sys_ipaddress"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_IpAddress);
+                strValue = SysFunction.Sys_IpAddress;
             }
             else if (SysFunctionName == "Sys_LocalName" || (!CaseSensitive && SysFunctionName_L == "sys_localname"))
             {
-                strValue = Convert.ToString(SysFunction.Sys_LocalName);
+                strValue = SysFunction.Sys_LocalName;
             }
             return strValue;
         }
@@ -1305,7 +1301,7 @@ namespace AsapExlibData
             }
             catch (Exception Exc)
             {
-                MessageBox.Show(Exc.Message.ToString(), AsapLanguage.Globe.GetRunCaption(721), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(Exc.Message, AsapLanguage.Globe.GetRunCaption(721), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return "0";
             }
             return strValue;
@@ -1390,7 +1386,7 @@ namespace AsapExlibData
             string wsGetSql = "";
             string strwsSQL;
             string strTemp;
-            string strReValue, strTableName, strField;
+            string strReValue;
 
             if (Express == "" || Express == null)
             {
@@ -1401,8 +1397,6 @@ namespace AsapExlibData
             strwsSQL = Express;
             strTemp = strwsSQL;
             strReValue = "";
-            strTableName = "";
-            strField = "";
             while (strTemp.Length > 0)
             {
                 wsSQL = AsapPublic.Globe.GetChildString(ref strTemp, "<Sql>", "</Sql>", true, true);
@@ -1486,7 +1480,7 @@ namespace AsapExlibData
                         string strClassName = Convert.ToString(dsReData.Tables[0].Rows[0]["ClassName"]);
                         string strFunctionMethodName = Convert.ToString(dsReData.Tables[0].Rows[0]["FunctionName"]);
                         int intDecimalDigits = Convert.ToInt32(dsReData.Tables[0].Rows[0]["DecimalDigits"]);
-                        string[] paramList = Convert.ToString(dsReData.Tables[0].Rows[0]["ParameterList"]).Split(Convert.ToString('|').ToCharArray());//获取函数的属性值
+                        string[] paramList = Convert.ToString(dsReData.Tables[0].Rows[0]["ParameterList"]).Split('|');//获取函数的属性值
                         try
                         {
                             if (File.Exists(Path.Combine(Application.StartupPath, strDLLName)))
@@ -1496,23 +1490,22 @@ namespace AsapExlibData
                                 object obj = Activator.CreateInstance(FileType);
                                 //copy parame to arr
                                 ArrayList arrParam = new ArrayList();
-                                int z = 0;
                                 if (Convert.ToString(dsReData.Tables[0].Rows[0]["ParameterList"]) != "")
                                 {
                                     foreach (string Param in paramList)
                                     {
-                                        string[] Pobj = Param.Split(Convert.ToString(',').ToCharArray());
+                                        string[] Pobj = Param.Split(',');
                                         switch (Pobj[2])
                                         {
                                             case "0":
                                                 //Pobj[0]是参数名称
                                                 //Pobj[1]是参数类型
                                                 //Pobj[2] = 0,1,2是不同参数类型的条件
-                                                setParameValue(Pobj[1].ToString(), Pobj[0].ToString(), arrParam);
+                                                setParameValue(Pobj[1], Pobj[0], arrParam);
                                                 break;
                                             case "1":
                                                 //直接替换
-                                                string[] arrpvalue = Pobj[0].ToString().Split(Convert.ToString('.').ToCharArray());
+                                                string[] arrpvalue = Pobj[0].Split('.');
                                                 string Pvalue = "";
                                                 string TableNameP = arrpvalue[0];
                                                 string FieldNameP = arrpvalue[1];
@@ -1530,17 +1523,16 @@ namespace AsapExlibData
                                                 setParameValue(Pobj[1], GetSysFunctionValue(Pobj[0]), arrParam);
                                                 break;
                                         }
-                                        z++;
                                     }
                                 }
-                                decimal strFValue = Convert.ToDecimal(FileType.InvokeMember(strFunctionMethodName,
+                                decimal decFValue = Convert.ToDecimal(FileType.InvokeMember(strFunctionMethodName,
                                     BindingFlags.InvokeMethod,
                                     null,
                                     obj,
                                     arrParam.ToArray()));
                                 NumberFormatInfo format = new NumberFormatInfo();
                                 format.NumberDecimalDigits = intDecimalDigits;
-                                CacuExpress = CacuExpress.Replace("<DllFunction>" + strDllFunction + "</DllFunction>", "'" + strFValue.ToString("F", format) + "'");
+                                CacuExpress = CacuExpress.Replace("<DllFunction>" + strDllFunction + "</DllFunction>", "'" + decFValue.ToString("F", format) + "'");
                             }
                         }
                         catch (Exception Exc)
@@ -1629,16 +1621,16 @@ namespace AsapExlibData
                             if (arrCacu[z].Trim() != "")
                                 if (!AsapPublic.Globe.IsNumber(arrCacu[z].Trim()) && arrCacu[z].Trim().IndexOf(".") != -1)
                                 {
-                                    string AFiledName = arrCacu[z].Trim();
-                                    string ParaTableName = AsapPublic.Globe.GetFirstStr(ref AFiledName, ".", true);
-                                    string ParaFiledName = AFiledName;
+                                    string AFieldName = arrCacu[z].Trim();
+                                    string ParaTableName = AsapPublic.Globe.GetFirstStr(ref AFieldName, ".", true);
+                                    string ParaFieldName = AFieldName;
                                     if (GridRow == -1)
                                     {
-                                        CacuValue = Regex.Replace(CacuValue, @"\b" + Regex.Escape(arrCacu[z].Trim()) + @"\b", GetFieldValue(ParaTableName, ParaFiledName));
+                                        CacuValue = Regex.Replace(CacuValue, @"\b" + Regex.Escape(arrCacu[z].Trim()) + @"\b", GetFieldValue(ParaTableName, ParaFieldName));
                                     }
                                     else
                                     {
-                                        CacuValue = Regex.Replace(CacuValue, @"\b" + Regex.Escape(arrCacu[z].Trim()) + @"\b", GetGridFieldValue(ParaTableName, ParaFiledName, GridRow));
+                                        CacuValue = Regex.Replace(CacuValue, @"\b" + Regex.Escape(arrCacu[z].Trim()) + @"\b", GetGridFieldValue(ParaTableName, ParaFieldName, GridRow));
                                     }
                                 }
                         }
@@ -1725,7 +1717,6 @@ namespace AsapExlibData
             PropertyInfo propobjR = null;	//当前的属性对象
             foreach (DictionaryEntry dictObj in InterfaceObjects)
             {
-                string strName = Convert.ToString(dictObj.Key);
                 ctrlObj = dictObj.Value;
                 if (!(ctrlObj is System.Windows.Forms.ToolBarButton)
                     && !(ctrlObj is AsapControl.Control.AmbitsButton)
@@ -2002,7 +1993,6 @@ namespace AsapExlibData
             foreach (DictionaryEntry dictObj in InterfaceObjects)
             {
                 AsapControl.ControlInterface.IBase propobject = null;
-                string strName = Convert.ToString(dictObj.Key);
                 ctrlObj = dictObj.Value;
                 if (!(ctrlObj is System.Windows.Forms.ToolBarButton)
                     && !(ctrlObj is AsapControl.Control.AmbitsButton)
@@ -2023,7 +2013,6 @@ namespace AsapExlibData
                     {
                         if (propobject != null)
                         {
-                            string strReadOnly = Convert.ToString(propobject.SysReadonly);
                             if (!propobject.SysReadonly)
                             {
                                 propobjR.SetValue(ctrlObj, false, null);
@@ -2160,7 +2149,7 @@ namespace AsapExlibData
         }
         public int InsertData(string TableName)
         {
-            int strValue = -1;
+            int intRowCount = -1;
             string strSelect = "";
             string strMsg = "";
             string strNewFieldL = "";
@@ -2171,9 +2160,9 @@ namespace AsapExlibData
                 if (rs_FieldList.Tables.Count > 0)
                 {
                     string strFieldName = "";
-                    foreach (DataColumn dr in rs_FieldList.Tables[0].Columns)
+                    foreach (DataColumn dCol in rs_FieldList.Tables[0].Columns)
                     {
-                        strFieldName = dr.ColumnName;
+                        strFieldName = dCol.ColumnName;
                         if (strNewFieldL == "")
                         {
                             strNewFieldL = strFieldName;
@@ -2183,10 +2172,10 @@ namespace AsapExlibData
                             strNewFieldL = strNewFieldL + "," + strFieldName;
                         }
                     }
-                    strValue = InsertData(TableName, strNewFieldL);
+                    intRowCount = InsertData(TableName, strNewFieldL);
                 }
             }
-            return strValue;
+            return intRowCount;
         }
         public int InsertData(string TableName, string FieldList)
         {
@@ -2337,9 +2326,9 @@ namespace AsapExlibData
                 if (rs_FieldList.Tables.Count > 0)
                 {
                     string strFieldName = "";
-                    foreach (DataColumn dr in rs_FieldList.Tables[0].Columns)
+                    foreach (DataColumn dCol in rs_FieldList.Tables[0].Columns)
                     {
-                        strFieldName = dr.ColumnName;
+                        strFieldName = dCol.ColumnName;
                         if (strNewFieldL == "")
                         {
                             strNewFieldL = strFieldName;
@@ -2487,8 +2476,8 @@ namespace AsapExlibData
             string strPkCondition = PkeyCondition;
             string strMsg = "";
             strPkCondition = ReplacePara(strPkCondition);
-            string strFieldNV = "delete from " + TableName + " where " + strPkCondition;
-            AsapPublic.Globe.AdoCn.ExecSql(strFieldNV, out strMsg);
+            string strDeleteSql = "delete from " + TableName + " where " + strPkCondition;
+            AsapPublic.Globe.AdoCn.ExecSql(strDeleteSql, out strMsg);
             if (strMsg != null)
             {
                 throw new ApplicationException(strMsg);
