@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using AsapControl.Control;
-using AsapPublic;
-using System.Windows.Forms;
 using System.Data;
-using System.Data.SqlClient;
-using System.Reflection.Emit;
 
 namespace AsapExlibData
 {

@@ -75,7 +75,7 @@ namespace AsapExlibData
                 try
                 {
                     hostName = System.Net.Dns.GetHostName();//机器名   
-                    System.Net.IPAddress[] addresslist = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList;//主机地址     
+                    System.Net.IPAddress[] addresslist = System.Net.Dns.GetHostEntry(hostName).AddressList;//主机地址     
                     IP = (Array.Find(addresslist, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? addresslist[0]).ToString();
                     return IP;
                 }
